@@ -111,7 +111,7 @@ public class JobsTests
         Assert.Equal(open, gate.localRotation);
         Play.Do("board", "run 4");
         Assert.InRange(Play.Angle(gate.localRotation, Quaternion.identity), 0, 15);
-        Assert.InRange(Play.Angle(swing.rotation, Quaternion.Euler(140, 0, 0)), 0, 130);
+        Assert.InRange(Play.Angle(swing.rotation, Quaternion.Euler(140, 0, 0)), 0, 5);
     }
 
     [Fact]
@@ -279,7 +279,7 @@ public class JobsTests
     [Fact]
     public void HouseAd_PicksAPromotedGameAndOpensItsPage()
     {
-        Play.Start(1, 1);
+        Play.Start(1, 1, prefs: () => RandomAd.AdNumber = -1);
         Assert.InRange(RandomAd.AdNumber, 0, 7);
         Assert.True(RandomAd.AdLoaded);
         Play.Do("AD1");
