@@ -12,7 +12,11 @@ public static class Program
         for (string line; (line = Console.ReadLine()) != null;)
         {
             Console.WriteLine("> " + line);
-            Console.WriteLine(Host.Do(line.Trim()));
+            try { Console.WriteLine(Host.Do(line.Trim())); }
+            catch (Exception e) when (e is FormatException || e is IndexOutOfRangeException || e is ArgumentException)
+            {
+                Console.WriteLine("cannot read that command; skipped");
+            }
         }
     }
 }

@@ -96,6 +96,7 @@ namespace UnityEngine
         // How the host hands the scripts a contact or a button press: every behaviour with the method gets it.
         public void SendMessage(string method, object value = null)
         {
+            if (!activeInHierarchy) return;
             foreach (var b in components.OfType<MonoBehaviour>().ToList())
             {
                 var m = b.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
