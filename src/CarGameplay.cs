@@ -71,10 +71,7 @@ using UnityEngine.UI;
             {
                 if (!ispartical)
                 {
-                    Instantiate(partical_prefab, contact.point, Quaternion.identity);
-                    // Finds the spawn by its clone name, so killNow destroys whichever object has
-                    // that name, which may not be this one.
-                    particalobject = GameObject.Find("explosion_asteroid(Clone)");
+                    particalobject = Instantiate(partical_prefab, contact.point, Quaternion.identity);
                     killSelf(2);
                     ispartical = true;
                 }
@@ -117,10 +114,11 @@ using UnityEngine.UI;
 	/// <param name="timeKill">Time kill.</param>
     public IEnumerator killNow(float timeKill)
     {
+		GameObject spawn = particalobject;
 		yield return new WaitForSeconds(timeKill);
-		// Destroys the explosion after the delay; the 0.5 second wait that follows does nothing
-		// visible.
-		Destroy(particalobject);
+		// Destroys this collision's explosion after the delay; the 0.5 second wait that follows
+		// does nothing visible.
+		Destroy(spawn);
        
 		yield return new WaitForSeconds(0.5f);
     }

@@ -198,8 +198,10 @@ public class JobsTests
         Play.Do("run 0.5");
         Assert.False(boom);
 
-        Play.Do("hit", "hit", "run 1.6");
+        Play.Do("hit", "run 0.5", "hit", "run 1.6");
         Assert.Equal("11", Play.Panels);
+        Play.Do("run 0.5");
+        Assert.Null(GameObject.Find("explosion_asteroid(Clone)"));
         Play.Do("getMoreLife");
         Assert.Contains("Life : 1 | P : 1 | LEVEL : 1 | coins 0", Host.Status());
         Assert.Equal("5,13", Play.Panels);
