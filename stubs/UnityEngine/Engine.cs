@@ -34,7 +34,7 @@ namespace UnityEngine
             run = Running();
             if (Time.timeScale > 0) foreach (var b in run) Message(b, "FixedUpdate");
             foreach (var b in run) Message(b, "Update");
-            foreach (var b in GameObject.live.SelectMany(g => g.components.OfType<MonoBehaviour>()).ToList())
+            foreach (var b in Live().ToList())
                 foreach (var r in b.routines.ToList())
                     if (r.frame < frame && r.until <= time + 1e-6 && b.routines.Remove(r)) Call(() => b.StartCoroutine(r.routine));
         }
@@ -44,7 +44,8 @@ namespace UnityEngine
             for (int i = (int)Math.Round(seconds / 0.02); i > 0; i--) Frame();
         }
 
-        static List<MonoBehaviour> Running() => GameObject.live.SelectMany(g => g.components.OfType<MonoBehaviour>()).Where(b => b.enabled).ToList();
+        static IEnumerable<MonoBehaviour> Live() => GameObject.live.SelectMany(g => g.components.OfType<MonoBehaviour>());
+        static List<MonoBehaviour> Running() => Live().Where(b => b.enabled).ToList();
 
         static void Message(MonoBehaviour b, string name)
         {

@@ -32,13 +32,16 @@ namespace UnityEngine
             foreach (var c in map.Values.OfType<Component>().Where(c => !(c is Transform)))
                 for (var t = c.GetType(); t != typeof(Component); t = t.BaseType)
                     foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                        if (f.GetValue(c) is Object o && map.TryGetValue(o, out var n)) f.SetValue(c, n);
-                        else if (f.GetValue(c) is Object[] a)
+                    {
+                        var value = f.GetValue(c);
+                        if (value is Object o && map.TryGetValue(o, out var n)) f.SetValue(c, n);
+                        else if (value is Object[] a)
                         {
                             var b = (Object[])a.Clone();
                             for (int i = 0; i < b.Length; i++) if (!(b[i] is null) && map.TryGetValue(b[i], out var m)) b[i] = m;
                             f.SetValue(c, b);
                         }
+                    }
             copy.name = original.name + "(Clone)";
             copy.transform.position = position;
             copy.transform.rotation = rotation;
