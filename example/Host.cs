@@ -187,6 +187,15 @@ public static class Host
         return string.Join(" | ", t + " panels " + string.Join(",", Enumerable.Range(0, game.UI.Length).Where(i => game.UI[i].activeSelf)),
             Label(game.UI[5], "P_txt"), Label(game.UI[5], "parking_txt"), Label(game.UI[5], "Distance_mesh"),
             "coins " + Label(game.UI[5], "coin_txt"), $"{timer.timeLeft:0.0} s left",
-            score ? score.GetComponent<Text>().text : "no score", "player at " + game.transform.position);
+            score ? score.GetComponent<Text>().text : "no score", "player at " + game.transform.position,
+            $"back gate {Pitch(((BackGateMotion)Object.FindObjectOfType(typeof(BackGateMotion))).transform)}, gate {Pitch(GameObject.Find("Gate").transform)}");
+    }
+
+    // A gate's turn on X in degrees, from its local rotation.
+    static string Pitch(Transform gate)
+    {
+        var q = gate.localRotation;
+        double a = 2 * Math.Atan2(q.x, q.w) * 180 / Math.PI;
+        return ((int)Math.Round(a > 180 ? a - 360 : a < -180 ? a + 360 : a)).ToString();
     }
 }

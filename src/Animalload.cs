@@ -30,6 +30,7 @@ public class Animalload : MonoBehaviour {
 		gate_state = (BackGateMotion) FindObjectOfType(typeof(BackGateMotion));
 		gate_state.doorAnimation = true;
 		gate_state.doorAnimationOnTrigger = true;
+		gate_state.doorOpenOnStart = false;
 		Debug.Log("close gate state calling");
 		gate_state.close_gate();
 

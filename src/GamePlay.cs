@@ -166,7 +166,7 @@ public class GamePlay : MonoBehaviour {
             tempObj = new int[] { 5, 13, 10 };
             SetActiveItem(tempObj);
             tutorial();
-            lastUi = 3;
+            lastUi = 13;
         } else {
             tempObj = new int[] { 5, 13 };
             SetActiveItem(tempObj);
@@ -180,7 +180,7 @@ public class GamePlay : MonoBehaviour {
 
 
 
-        // Opens the back gate for four seconds so the animal can board, then closes it.
+        // Opens the back gate for four seconds so the animal can board; it stays open until the load zone closes it.
         BackGateMotion backGateMotion = (BackGateMotion)FindObjectOfType(typeof(BackGateMotion));
         backGateMotion.doorOpenOnStart = true;
         backGateMotion.doorAnimation = true;
@@ -189,7 +189,7 @@ public class GamePlay : MonoBehaviour {
         yield return new WaitForSeconds(4);
 
         backGateMotion.doorOpenOnStart = false;
-        backGateMotion.doorAnimation = false;
+        backGateMotion.doorAnimation = backGateMotion.doorAnimationOnTrigger;
 
     }
 
@@ -281,7 +281,7 @@ public class GamePlay : MonoBehaviour {
         } else if (carControl) {
             tempObj = new int[] { 5, 9 };
             SetActiveItem(tempObj);
-            lastUi = 5;
+            lastUi = 9;
         }
     }
 
@@ -450,7 +450,7 @@ public class GamePlay : MonoBehaviour {
         if (!GameStart || lastUi == 1)
             return;
 
-        Players[CarNumber - 1].GetComponent<Rigidbody>().drag = .05f;
+        PlayerVehicle.GetComponent<Rigidbody>().drag = .05f;
         if (PlayerPrefs.GetInt("Coin") >= 100 && lastUi != 1) {
             life++;
             int updateCoin = PlayerPrefs.GetInt("Coin");
@@ -464,7 +464,7 @@ public class GamePlay : MonoBehaviour {
             } else if (carControl) {
                 tempObj = new int[] { 5, 9 };
                 SetActiveItem(tempObj);
-                lastUi = 5;
+                lastUi = 9;
             }
         } else {
             levelFailed();
@@ -497,7 +497,7 @@ public class GamePlay : MonoBehaviour {
         if (!GameStart)
             return;
 
-        Players[CarNumber - 1].GetComponent<Rigidbody>().drag = .05f;
+        PlayerVehicle.GetComponent<Rigidbody>().drag = .05f;
         if (PlayerPrefs.GetInt("Coin") >= 100) {
             timer.timeLeft += 20;
             int updateCoin = PlayerPrefs.GetInt("Coin");
@@ -511,7 +511,7 @@ public class GamePlay : MonoBehaviour {
             } else if (carControl) {
                 tempObj = new int[] { 5, 9 };
                 SetActiveItem(tempObj);
-                lastUi = 5;
+                lastUi = 9;
             }
         } else {
             Timeup();
@@ -557,7 +557,7 @@ public class GamePlay : MonoBehaviour {
         } else if (carControl) {
             tempObj = new int[] { 5, 9 };
             SetActiveItem(tempObj);
-            lastUi = 5;
+            lastUi = 9;
         }
         soundhandler.muteSound();
         Ad.LoadInterstitialAd();

@@ -7,6 +7,6 @@ public class back_gatemotion : MonoBehaviour
     void Update()
     {
         // Moves 1% of the remaining gap per frame at 50 fps, slowing near 140.
-        transform.rotation = Quaternion.Lerp(transform.localRotation, Quaternion.Euler(140,0,0), Time.deltaTime * 0.5f);
+        transform.localRotation = Quaternion.Lerp(transform.localRotation, Quaternion.Euler(140,0,0), Time.deltaTime * 0.5f);
     }
 }

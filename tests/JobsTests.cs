@@ -112,6 +112,20 @@ public class JobsTests
         Play.Do("board", "run 4");
         Assert.InRange(Play.Angle(gate.localRotation, Quaternion.identity), 0, 15);
         Assert.InRange(Play.Angle(swing.rotation, Quaternion.Euler(140, 0, 0)), 0, 5);
+
+        // Boarding while the gate still opens closes it; a gate on a turned parent settles at 140 to that parent.
+        Play.Start(1, 1);
+        gate = ((BackGateMotion)Object.FindObjectOfType(typeof(BackGateMotion))).transform;
+        swing = GameObject.Find("Gate").transform;
+        swing.parent = new GameObject("Truck").transform;
+        swing.parent.rotation = Quaternion.Euler(0, 90, 0);
+        Play.Do("run 3");
+        var opened = Play.Angle(gate.localRotation, Quaternion.identity);
+        Play.Do("board", "run 0.5");
+        Assert.True(Play.Angle(gate.localRotation, Quaternion.identity) < opened);
+        Play.Do("run 4");
+        Assert.InRange(Play.Angle(gate.localRotation, Quaternion.identity), 0, 15);
+        Assert.InRange(Play.Angle(swing.localRotation, Quaternion.Euler(140, 0, 0)), 0, 5);
     }
 
     [Fact]
