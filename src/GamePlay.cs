@@ -85,7 +85,7 @@ public class GamePlay : MonoBehaviour {
     public int uicheck;
 
     void Start() {
-        Ad = (ADadmob)GetComponent(typeof(ADadmob));
+        Ad = GetComponent<ADadmob>();
         GameStart = false;
         Time.timeScale = 1;
         sceneLoaded = false;
@@ -217,7 +217,7 @@ public class GamePlay : MonoBehaviour {
     /// </summary>
     public void deactivateAnimalControlls() {
 
-        MonoBehaviour animalController = PlayerAnimal.transform.GetChild(0).GetComponent("AnimalController") as MonoBehaviour;
+        AnimalController animalController = PlayerAnimal.transform.GetChild(0).GetComponent<AnimalController>();
         animalController.enabled = false;
         transform.parent = PlayerVehicle.transform;
 
@@ -313,7 +313,7 @@ public class GamePlay : MonoBehaviour {
     /// this controller its child at the origin.
     /// </summary>
     public void loadAnimal() {
-        PlayerAnimal = Instantiate(AnimalPlayers[LevelAnimalNumber[currentlevel - 1]], transform.position, transform.rotation) as GameObject;
+        PlayerAnimal = Instantiate(AnimalPlayers[LevelAnimalNumber[currentlevel - 1]], transform.position, transform.rotation);
         PlayerAnimal.transform.parent = transform;
         PlayerAnimal.transform.localPosition = new Vector3(PlayerAnimal.transform.localPosition.x, PlayerAnimal.transform.localPosition.y, PlayerAnimal.transform.localPosition.z - 20);
         PlayerAnimal.transform.parent = null;
@@ -340,7 +340,7 @@ public class GamePlay : MonoBehaviour {
         } else {
             levelname = PlayerPrefs.GetInt("LevelCompleted") + 1;
         }
-        PlayerVehicle = Instantiate(Players[CarNumber - 1], transform.position, transform.rotation) as GameObject;
+        PlayerVehicle = Instantiate(Players[CarNumber - 1], transform.position, transform.rotation);
         transform.parent = PlayerVehicle.transform;
         PlayerPrefs.SetString("carName", PlayerVehicle.name);
         GameStart = true;
@@ -361,7 +361,7 @@ public class GamePlay : MonoBehaviour {
                 PlayerVehicle.transform.rotation = _EnemyPosition.transform.GetChild(trollyData.levelPath[currentlevel - 1][0]).transform.rotation;
                 PlayerVehicle.transform.position = _EnemyPosition.transform.GetChild(trollyData.levelPath[currentlevel - 1][0]).transform.position;
             } else {
-                var newOneC = Instantiate(Enemy_[0], _EnemyPosition.transform.GetChild(trollyData.levelPath[currentlevel - 1][t]).transform.position, _EnemyPosition.transform.GetChild(trollyData.levelPath[currentlevel - 1][t]).transform.rotation) as GameObject;
+                var newOneC = Instantiate(Enemy_[0], _EnemyPosition.transform.GetChild(trollyData.levelPath[currentlevel - 1][t]).transform.position, _EnemyPosition.transform.GetChild(trollyData.levelPath[currentlevel - 1][t]).transform.rotation);
                 newOneC.transform.parent = EnemyContainer.transform;
                 newOneC.SetActive(false);
                 parkingArea[parkingAreaAdded] = newOneC;
@@ -375,8 +375,7 @@ public class GamePlay : MonoBehaviour {
     public void loadGameAssets() {
         timer.currentLevel = currentlevel;
         // Same start-time formula as showScore uses to work out elapsed time.
-        float extraTime = levelTimer[CarNumber - 1, currentlevel - 1] + this.extraTime[CarNumber - 1, currentlevel - 1] + 10;
-        timer.timeLeft = (int)extraTime;
+        timer.timeLeft = levelTimer[CarNumber - 1, currentlevel - 1] + extraTime[CarNumber - 1, currentlevel - 1] + 10;
         CollisionSprite = GameObject.Find("CollisionSprite").GetComponent<Image>();
         CollisionSprite.enabled = false;
         life = 3;
@@ -644,8 +643,8 @@ public class GamePlay : MonoBehaviour {
             return;
 
         GameStart = false;
-        MonoBehaviour carControll = PlayerVehicle.GetComponent("CarGameplay") as MonoBehaviour;
-        carControll.enabled = false;
+        CarGameplay carGameplay = PlayerVehicle.GetComponent<CarGameplay>();
+        carGameplay.enabled = false;
 
         tempObj = new int[] { 1 };
         lastUi = 1;
