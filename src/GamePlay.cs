@@ -42,7 +42,7 @@ public class GamePlay : MonoBehaviour {
     private Text fps;
     private Text parking_txt;
     private Text Coin_txt;
-    private Text Distance_Text;
+    private Text Level_Text;
 
     private bool sceneLoaded;
     private bool showTime;
@@ -135,11 +135,11 @@ public class GamePlay : MonoBehaviour {
         arrowDistance(0);
         yield return new WaitForSeconds(0.1f);
         MonoBehaviour carControll = PlayerVehicle.GetComponent("CarController") as MonoBehaviour;
-        MonoBehaviour player_controller = PlayerVehicle.GetComponent("CarAudio") as MonoBehaviour;
-        MonoBehaviour player_controller1 = PlayerVehicle.GetComponent("CarUserControl") as MonoBehaviour;
+        MonoBehaviour carAudio = PlayerVehicle.GetComponent("CarAudio") as MonoBehaviour;
+        MonoBehaviour carUserControl = PlayerVehicle.GetComponent("CarUserControl") as MonoBehaviour;
         carControll.enabled = true;
-        player_controller.enabled = true;
-        player_controller1.enabled = true;
+        carAudio.enabled = true;
+        carUserControl.enabled = true;
         GetComponent<AudioSource>().volume = PlayerPrefs.GetFloat("VolumeLevel");
         GetComponent<AudioSource>().enabled = true;
         yield return new WaitForSeconds(1);
@@ -240,7 +240,7 @@ public class GamePlay : MonoBehaviour {
         Coin_txt.text = PlayerPrefs.GetInt("Coin") + string.Empty;
         PText.text = "Life : " + life;
         parking_txt.text = "P : " + ParkingAreaLeft;
-        Distance_Text.text = "LEVEL : " + currentlevel;
+        Level_Text.text = "LEVEL : " + currentlevel;
     }
 
     /// <summary>
@@ -361,10 +361,10 @@ public class GamePlay : MonoBehaviour {
                 PlayerVehicle.transform.rotation = _EnemyPosition.transform.GetChild(trollyData.levelPath[currentlevel - 1][0]).transform.rotation;
                 PlayerVehicle.transform.position = _EnemyPosition.transform.GetChild(trollyData.levelPath[currentlevel - 1][0]).transform.position;
             } else {
-                var newOneC = Instantiate(Enemy_[0], _EnemyPosition.transform.GetChild(trollyData.levelPath[currentlevel - 1][t]).transform.position, _EnemyPosition.transform.GetChild(trollyData.levelPath[currentlevel - 1][t]).transform.rotation);
-                newOneC.transform.parent = EnemyContainer.transform;
-                newOneC.SetActive(false);
-                parkingArea[parkingAreaAdded] = newOneC;
+                var parkingSpot = Instantiate(Enemy_[0], _EnemyPosition.transform.GetChild(trollyData.levelPath[currentlevel - 1][t]).transform.position, _EnemyPosition.transform.GetChild(trollyData.levelPath[currentlevel - 1][t]).transform.rotation);
+                parkingSpot.transform.parent = EnemyContainer.transform;
+                parkingSpot.SetActive(false);
+                parkingArea[parkingAreaAdded] = parkingSpot;
                 parkingAreaAdded++;
             }
         }
@@ -385,10 +385,10 @@ public class GamePlay : MonoBehaviour {
         parking_txt.resizeTextMaxSize = 12;
         Coin_txt = GameObject.Find("coin_txt").GetComponent<Text>();
         Coin_txt.resizeTextMaxSize = 12;
-        Distance_Text = GameObject.Find("Distance_mesh").GetComponent<Text>();
-        Distance_Text.resizeTextForBestFit = true;
-        Distance_Text.resizeTextMaxSize = 12;
-        Distance_Text.horizontalOverflow = HorizontalWrapMode.Overflow;
+        Level_Text = GameObject.Find("Distance_mesh").GetComponent<Text>();
+        Level_Text.resizeTextForBestFit = true;
+        Level_Text.resizeTextMaxSize = 12;
+        Level_Text.horizontalOverflow = HorizontalWrapMode.Overflow;
         updateStatus();
     }
 
